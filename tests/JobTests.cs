@@ -152,6 +152,16 @@ public class JobTests
 	}
 
 	[Fact]
+	public void BucketTouchingTheTerrainLowersItWithoutSand()
+	{
+		Open(1);
+		Do("move Player 0 -2 0");
+		int res = GameObject.FindObjectOfType<Terrain>().terrainData.heightmapResolution;
+		Assert.True(GameObject.FindObjectOfType<Terrain>().terrainData.GetHeights(0, 0, res, res).Cast<float>().Min() < 0.5f);
+		Assert.False(excav.sandQuad.activeSelf);
+	}
+
+	[Fact]
 	public void SandBarGrowsShowsPilesAndWinsWhenFull()
 	{
 		Open(1);
