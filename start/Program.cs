@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 // The start: does the engine's part. It lays out a level, runs its frames, takes the player's actions typed one a line and prints what the screen shows.
@@ -40,7 +39,8 @@ public static class Program
 				case "move": Find(w[1]).transform.position = new Vector3(float.Parse(w[2]), float.Parse(w[3]), float.Parse(w[4])); break;
 				case "run": frames = int.Parse(w[1]); break;
 				case "hold":
-					for (frames = int.Parse(w[2]); frames > 0; frames--)
+					frames = 0;
+					for (int i = int.Parse(w[2]); i > 0; i--)
 					{
 						Send(Find("UI"), w[1], w.Skip(3));
 						Engine.Frame();
@@ -68,7 +68,7 @@ public static class Program
 
 	static void Send(GameObject g, string message, System.Collections.Generic.IEnumerable<string> value)
 	{
-		if (!g.GetComponents<MonoBehaviour>().Any(b => b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null))
+		if (!Engine.Receives(g, message))
 			throw new ArgumentException(g.name + " takes no " + message);
 		if (value.Any())
 			g.SendMessage(message, int.Parse(value.First()));

@@ -155,10 +155,21 @@ namespace UnityEngine
 				Call(b, methodName, value);
 		}
 
+		static MethodInfo Method(MonoBehaviour b, string methodName)
+		{
+			return b.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		}
+
+		// Whether a script on the object has the method that SendMessage would call.
+		public static bool Receives(GameObject g, string methodName)
+		{
+			return g.GetComponents<MonoBehaviour>().Any(b => Method(b, methodName) != null);
+		}
+
 		// Calls a script's method by name, as Unity does, private ones too; one returning IEnumerator runs as a coroutine.
 		internal static bool Call(MonoBehaviour b, string methodName, object value = null)
 		{
-			MethodInfo method = b.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			MethodInfo method = Method(b, methodName);
 			if (method == null)
 				return false;
 			try

@@ -37,6 +37,12 @@ public class JobTests
 	static Transform Find(string name) { return GameObject.Find(name).transform; }
 	static float RotationY(Transform joint) { return joint.GetComponent<MouseLook>().rotationY; }
 
+	static float[,] Heights()
+	{
+		TerrainData data = GameObject.FindObjectOfType<Terrain>().terrainData;
+		return data.GetHeights(0, 0, data.heightmapResolution, data.heightmapResolution);
+	}
+
 	[Fact]
 	public void LevelStartAsksForAnAdShowsMoneyHidesControlsAndSetsTheInsideView()
 	{
@@ -138,10 +144,8 @@ public class JobTests
 	{
 		Open(1);
 		Do("drag slider1 -0.33 0", "hold updateExcavatorBaseJoint1 10", "run 5");
-		TerrainData data = GameObject.FindObjectOfType<Terrain>().terrainData;
-		float[,] heights = data.GetHeights(0, 0, 65, 65);
-		Assert.True(heights.Cast<float>().Min() < 0.5f);
-		Assert.Equal(0.5f, heights[0, 0]);
+		Assert.True(Heights().Cast<float>().Min() < 0.5f);
+		Assert.Equal(0.5f, Heights()[0, 0]);
 		Assert.True(excav.sandQuad.activeSelf);
 		Assert.NotNull(GameObject.Find("dust(Clone)"));
 		Assert.True(Find("bucket").GetComponent<jawCollisionTrigger>().hitCounter > 4);
@@ -156,8 +160,7 @@ public class JobTests
 	{
 		Open(1);
 		Do("move Player 0 -2 0");
-		int res = GameObject.FindObjectOfType<Terrain>().terrainData.heightmapResolution;
-		Assert.True(GameObject.FindObjectOfType<Terrain>().terrainData.GetHeights(0, 0, res, res).Cast<float>().Min() < 0.5f);
+		Assert.True(Heights().Cast<float>().Min() < 0.5f);
 		Assert.False(excav.sandQuad.activeSelf);
 	}
 
