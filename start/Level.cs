@@ -94,7 +94,7 @@ public static class Level
 		m.gameLostScreen = Hidden("lost");
 		m.minuteInt = 2;
 		m.gameTimer = 60;
-		m.minuteText = Text("minutes", "03");
+		m.minuteText = Text("minutes", "02");
 		m.secondsText = Text("seconds", "00");
 		m.cubeCountTextMesh = Text("cubes", "0");
 		m.taskFinishedCountText = Text("tasks", "");

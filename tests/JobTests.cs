@@ -196,12 +196,16 @@ public class JobTests
 	}
 
 	[Fact]
-	public void KeyTDropsTheHeldPipeWithANewRigidbody()
+	public void KeyTLetsGoOfTheHeldPipe()
 	{
 		Open(1);
 		Do("move Pipe 0 1.25 7.9", "drag slider1 -0.33 0", "hold updateExcavatorBaseJoint1 4", "key t");
+		jawCollisionTrigger jaw = Find("bucket").GetComponent<jawCollisionTrigger>();
 		Assert.Null(Find("Pipe").parent);
-		Assert.Equal(2, Find("Pipe").GetComponents<Rigidbody>().Length);
+		Assert.Null(jaw.pipe);
+		Assert.False(jaw.pipeRelease);
+		Assert.Equal(RigidbodyConstraints.None, Find("Pipe").GetComponent<Rigidbody>().constraints);
+		Assert.Single(Find("Pipe").GetComponents<Rigidbody>());
 	}
 
 	[Fact]
@@ -302,8 +306,9 @@ public class JobTests
 		Do("run 2530");
 		Assert.Equal("09", ui.secondsText.text);
 		Do("run 500");
-		Assert.Equal("02", ui.minuteText.text);
+		Assert.Equal("01", ui.minuteText.text);
 		Do("run 6000");
+		Assert.Equal("00", ui.minuteText.text);
 		Assert.True(ui.gameLostScreen.activeSelf);
 		Assert.False(ui.joystickCam.activeSelf);
 		Do("tap levelLostOK");

@@ -203,8 +203,8 @@ IEnumerator Start ()
 			if(gameTimer < 0 && minuteInt > -1)
 			{
 				gameTimer = 60;
-				minuteText.text = "0"+minuteInt.ToString();
 				minuteInt--;
+				minuteText.text = "0"+Mathf.Max(minuteInt, 0).ToString();
 			}
 			
 			//display seconds and minutes

@@ -65,7 +65,7 @@ void FixedUpdate()
 
 	if(Input.GetKeyDown("t") && pipe != null){
 	pipe.collider.gameObject.transform.parent = null;
-	pipe.gameObject.AddComponent<Rigidbody>();
+	tripperPipe();
 	}
 	
 
