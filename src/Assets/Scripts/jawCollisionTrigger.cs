@@ -64,7 +64,6 @@ void FixedUpdate()
 
 
 	if(Input.GetKeyDown("t") && pipe != null){
-	pipe.collider.gameObject.transform.parent = null;
 	tripperPipe();
 	}
 	
