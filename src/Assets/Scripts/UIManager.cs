@@ -237,13 +237,13 @@ IEnumerator Start ()
 			
 			player.GetComponent<excavatorControlManager>().updateExcavator(-joyPosX,-joyPosY);
 			
-			Vector3 joySlider2eulerAngles;
+			Vector3 joystickAngles;
 			
-			joySlider2eulerAngles = leftJoystickJoint.transform.localEulerAngles;
-			joySlider2eulerAngles.x	= joyPosX * 150;
-			joySlider2eulerAngles.z	= joyPosY * 150;
+			joystickAngles = leftJoystickJoint.transform.localEulerAngles;
+			joystickAngles.x	= joyPosX * 150;
+			joystickAngles.z	= joyPosY * 150;
 
-			leftJoystickJoint.transform.localEulerAngles	= joySlider2eulerAngles;
+			leftJoystickJoint.transform.localEulerAngles	= joystickAngles;
 		}
 		
 

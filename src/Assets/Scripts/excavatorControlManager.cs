@@ -123,10 +123,10 @@ public class excavatorControlManager : MonoBehaviour {
 	{
 		Joint1.GetComponent<MouseLook>().rotationY += value * jointSpeed * Time.deltaTime; //left and right
 		
-		Vector3	 joySlider2eulerAngles = levelJoint1.transform.eulerAngles;
-			joySlider2eulerAngles.z = joySlider2eulerAngles.z + value * jointSpeed * Time.deltaTime*2;
+		Vector3	 leverAngles = levelJoint1.transform.eulerAngles;
+			leverAngles.z = leverAngles.z + value * jointSpeed * Time.deltaTime*2;
 		
-		levelJoint1.transform.eulerAngles	= joySlider2eulerAngles;
+		levelJoint1.transform.eulerAngles	= leverAngles;
 		levelJoint1.transform.eulerAngles	= new Vector3(levelJoint1.transform.eulerAngles.x,levelJoint1.transform.eulerAngles.y,Mathf.Clamp(levelJoint1.transform.eulerAngles.z,232,306));
 		updatePosOnce = false;
 	}
@@ -139,9 +139,9 @@ public class excavatorControlManager : MonoBehaviour {
 			}
 			
 		Joint2.GetComponent<MouseLook>().rotationY += -value * jointSpeed * Time.deltaTime; //left and right
-			Vector3	 joySlider2eulerAngles = levelJoint2.transform.eulerAngles;
-			joySlider2eulerAngles.z = joySlider2eulerAngles.z + -value * jointSpeed * Time.deltaTime*2;
-		levelJoint2.transform.eulerAngles	= joySlider2eulerAngles;
+			Vector3	 leverAngles = levelJoint2.transform.eulerAngles;
+			leverAngles.z = leverAngles.z + -value * jointSpeed * Time.deltaTime*2;
+		levelJoint2.transform.eulerAngles	= leverAngles;
 				levelJoint2.transform.eulerAngles	= new Vector3(levelJoint2.transform.eulerAngles.x,levelJoint2.transform.eulerAngles.y,Mathf.Clamp(levelJoint2.transform.eulerAngles.z,232,306));
 	}
 	
@@ -151,9 +151,9 @@ public class excavatorControlManager : MonoBehaviour {
 		
 		Joint3.GetComponent<MouseLook>().rotationY += -value * jointSpeed * Time.deltaTime; //left and right
 			
-			Vector3	 joySlider2eulerAngles = levelJoint3.transform.eulerAngles;
-			joySlider2eulerAngles.z = joySlider2eulerAngles.z + -value * jointSpeed * Time.deltaTime*2;
-		levelJoint3.transform.eulerAngles	= joySlider2eulerAngles;
+			Vector3	 leverAngles = levelJoint3.transform.eulerAngles;
+			leverAngles.z = leverAngles.z + -value * jointSpeed * Time.deltaTime*2;
+		levelJoint3.transform.eulerAngles	= leverAngles;
 				levelJoint3.transform.eulerAngles	= new Vector3(levelJoint3.transform.eulerAngles.x,levelJoint3.transform.eulerAngles.y,Mathf.Clamp(levelJoint3.transform.eulerAngles.z,232,306));
 	}
 
