@@ -213,12 +213,12 @@ IEnumerator Start ()
 				
 				if(Mathf.RoundToInt(gameTimer) <= 9)
 				{
-					secondsText.GetComponent<tk2dTextMesh>().text = "0"+Mathf.RoundToInt(gameTimer).ToString();
+					secondsText.text = "0"+Mathf.RoundToInt(gameTimer).ToString();
 					secondsText.Commit();
 				}
 				else
 				{
-					secondsText.GetComponent<tk2dTextMesh>().text = Mathf.RoundToInt(gameTimer).ToString();
+					secondsText.text = Mathf.RoundToInt(gameTimer).ToString();
 					secondsText.Commit();
 				}	
 			}
@@ -505,7 +505,7 @@ IEnumerator Start ()
 			rotateCam.SendMessage("activate");
 		}
 		
-		leftJoystickGUI.GetComponent<tk2dSprite>().SetSprite("0");
+		leftJoystickGUI.SetSprite("0");
 	}
 	public void ResetRightTouchJoystick()
 	{
@@ -523,7 +523,7 @@ IEnumerator Start ()
 		float startPosValue;
 		startPosValue = 0.17f;
 		
-		sliderGUI[0].GetComponent<tk2dSprite>().SetSprite("lever_0");
+		sliderGUI[0].SetSprite("lever_0");
 		JoystickSlider1.transform.localPosition = new Vector3(startPosValue,JoystickSlider1.transform.localPosition.y,JoystickSlider1.transform.localPosition.z);
 		Vector3 t = levelJoint1.transform.eulerAngles;
 		 t.z = 270;
@@ -540,7 +540,7 @@ IEnumerator Start ()
 		float startPosValue;
 		startPosValue = 0.17f;
 		
-		sliderGUI[1].GetComponent<tk2dSprite>().SetSprite("lever_0");
+		sliderGUI[1].SetSprite("lever_0");
 		JoystickSlider2.transform.localPosition = new Vector3(startPosValue,JoystickSlider2.transform.localPosition.y,JoystickSlider2.transform.localPosition.z);
 		Vector3 t = levelJoint2.transform.eulerAngles;
 		t.z = 270;
@@ -557,7 +557,7 @@ IEnumerator Start ()
 		float startPosValue;
 		startPosValue = 0.17f;
 		
-		sliderGUI[2].GetComponent<tk2dSprite>().SetSprite("lever_0");
+		sliderGUI[2].SetSprite("lever_0");
 		JoystickSlider3.transform.localPosition = new Vector3(startPosValue,JoystickSlider3.transform.localPosition.y,JoystickSlider3.transform.localPosition.z);
 		Vector3 t = levelJoint3.transform.eulerAngles;
 		t.z = 270;

@@ -85,7 +85,7 @@ forward = transform.TransformDirection(Vector3.up);
 			if(hit.collider.gameObject.tag == "Pipe" && pipeRelease == false && canSensePipe == true){
 			pipe = hit.collider.gameObject;
 			pipe.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
-			pipe.collider.gameObject.transform.parent = transform;
+			pipe.transform.parent = transform;
 			pipeRelease = true;
 			}
 			
@@ -112,8 +112,8 @@ forward = transform.TransformDirection(Vector3.up);
 
 void tripperPipe(){
 	if(pipe != null){
-	pipe.collider.gameObject.transform.parent = null;
-	pipe.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+	pipe.transform.parent = null;
+	pipe.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 	pipe = null;
 	pipeRelease = false;
 	}
